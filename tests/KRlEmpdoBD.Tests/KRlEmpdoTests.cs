@@ -26,6 +26,13 @@ namespace KRlEmpdoBD.Tests
             host.Abort();
         }
 
+        // Drops every session, as a server restart does.
+        private void RestartServer()
+        {
+            host.Abort();
+            host = AppServer.KRlEmpdoWCF.Open(port);
+        }
+
         // Made and joined as the COM client does it.
         private KRlEmpdo Join()
         {
@@ -126,20 +133,17 @@ namespace KRlEmpdoBD.Tests
         public void LostSession_LogsInAgainOrTellsTheUser()
         {
             KRlEmpdo server = Join();
-            host.Abort();
-            host = AppServer.KRlEmpdoWCF.Open(port);
+            RestartServer();
             int recsOut;
             object parameters = DBNull.Value;
             object ownerData = null;
             server.AS_GetRecords("vacio", -1, out recsOut, 0, "", ref parameters, ref ownerData);
             Assert.Equal(0, recsOut);
-            host.Abort();
-            host = AppServer.KRlEmpdoWCF.Open(port);
+            RestartServer();
             object dataOut;
             string error;
             Assert.Equal(1, server.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
-            host.Abort();
-            host = AppServer.KRlEmpdoWCF.Open(port);
+            RestartServer();
             COMException ex = Assert.Throws<COMException>(() => server.Generic(new object[] { "a" }, out dataOut));
             Assert.Contains("ingrese nuevamente", ex.Message);
         }
