@@ -85,9 +85,7 @@ namespace KRlEmpdoBD
             }
             catch (TimeoutException ex)
             {
-                InicializaServer();
-                dynamic a = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return (a == null) ? DBNull.Value : a;
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -575,13 +573,7 @@ namespace KRlEmpdoBD
                 }
                 catch (TimeoutException ex)
                 {
-                    InicializaServer();
-                    dynamic[] a = (dynamic[])pDataIN;
-
-                     dynamic[] p;
-                    int res = com.EjecutarSQL(a, out p, out pStError);
-                    pDataOUT = p;
-                    return res;
+                    throw new COMException(ex.GetType().FullName + "  " + Message);
                 }
                 catch (Exception ex)
                 {
@@ -639,7 +631,16 @@ namespace KRlEmpdoBD
                 }
                 else
                 {
-                    channel.Close();
+                    try
+                    {
+                        channel.Close();
+                    }
+                    catch (Exception)
+                    {
+                        // A Close that fails leaves the channel open, so it is aborted.
+                        channel.Abort();
+                        throw;
+                    }
                 }
             } 
         }

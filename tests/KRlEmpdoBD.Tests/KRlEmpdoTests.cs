@@ -1,8 +1,12 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
+using System.Text;
+using System.Threading;
 using KRlEmpdoBD;
 using Xunit;
 namespace KRlEmpdoBD.Tests
@@ -11,6 +15,7 @@ namespace KRlEmpdoBD.Tests
     {
         private int port;
         private ServiceHost host;
+        private SlowCalls slow;
 
         public KRlEmpdoTests()
         {
@@ -31,6 +36,41 @@ namespace KRlEmpdoBD.Tests
         {
             host.Abort();
             host = AppServer.KRlEmpdoWCF.Open(port);
+        }
+
+        // Takes the lines that the server prints, counts the calls of one name and holds each of
+        // them for a while, so that the client's wait runs out after the server got the call.
+        private class SlowCalls : TextWriter
+        {
+            public string Name;
+            public int Count;
+
+            public override Encoding Encoding
+            {
+                get { return Encoding.UTF8; }
+            }
+
+            public override void WriteLine(string value)
+            {
+                if (value.StartsWith(Name + "("))
+                {
+                    Count++;
+                    Thread.Sleep(1500);
+                }
+            }
+        }
+
+        // Joined with a channel that waits half a second for an answer, while the server holds each
+        // call of this name for longer.
+        private KRlEmpdo JoinSlow(string name)
+        {
+            slow = new SlowCalls { Name = name };
+            Console.SetOut(slow);
+            KRlEmpdo server = Join();
+            IContextChannel channel = (IContextChannel)typeof(KRlEmpdo)
+                .GetField("com", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(server);
+            channel.OperationTimeout = TimeSpan.FromMilliseconds(500);
+            return server;
         }
 
         // Made and joined as the COM client does it.
@@ -141,11 +181,33 @@ namespace KRlEmpdoBD.Tests
             Assert.Equal(0, recsOut);
             RestartServer();
             object dataOut;
-            string error;
-            Assert.Equal(1, server.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
-            RestartServer();
             COMException ex = Assert.Throws<COMException>(() => server.Generic(new object[] { "a" }, out dataOut));
             Assert.Contains("ingrese nuevamente", ex.Message);
+        }
+
+        [Fact]
+        public void Timeout_IsReportedAndNotSentAgain()
+        {
+            TextWriter output = Console.Out;
+            try
+            {
+                int errors;
+                object ownerData = null;
+                KRlEmpdo server = JoinSlow("AS_ApplyUpdates");
+                COMException ex = Assert.Throws<COMException>(() => server.AS_ApplyUpdates("pagos", new byte[] { 1 }, 0, out errors, ref ownerData));
+                Assert.StartsWith("System.TimeoutException", ex.Message);
+                Assert.Equal(1, slow.Count);
+                object dataOut;
+                string error;
+                server = JoinSlow("EjecutarSQL");
+                ex = Assert.Throws<COMException>(() => server.EjecutarSQL(new object[] { "INSERT" }, out dataOut, out error));
+                Assert.StartsWith("System.TimeoutException", ex.Message);
+                Assert.Equal(1, slow.Count);
+            }
+            finally
+            {
+                Console.SetOut(output);
+            }
         }
 
         [Fact]
