@@ -368,7 +368,7 @@ namespace KRlEmpdoBD
        }
 
 
-        #region Hanning32
+        #region DECLARACIONES KRlEmpdo
         private void OnChannelFaulted(object sender, EventArgs e)
         {
         }
@@ -614,7 +614,7 @@ namespace KRlEmpdoBD
 
         #endregion
         #endregion
-        #region HannignAIM
+        #region IDisposable Members
         /// <summary>
         /// The channel object also implements IClientChannel, which is used for shutdown.
         /// </summary>
