@@ -495,8 +495,7 @@ namespace KRlEmpdoBD
               try
                 {
                     dynamic[] p = (dynamic[])pDataIN;
-                    int res = com.GenerarRMT(p);
-                    return res;
+                    return com.GenerarRMT(p);
                 }
                 catch (FaultException ex)
                 {
